@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Bralerix
+{
+    public enum BezierControlPointMode
+    {
+        Free,
+        Aligned,
+        Mirrored
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Bralerix
+{
+    public interface IHoverTarget
+    {
+        Transform GetTransform();
+        void HandleHover(Pointer pointer);
+        void HandleUnhover(Pointer pointer);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Bralerix
+{
+    public enum MotionCurveType
+    {
+        Linear,
+        Exponential,
+        Limit,
+        EaseInOut
+    }
+}

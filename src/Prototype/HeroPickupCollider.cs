@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Prototype
+{
+    public class HeroPickupCollider : MonoBehaviour
+    {
+
+    }
+}

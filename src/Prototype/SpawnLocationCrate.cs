@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Prototype
+{
+    public class SpawnLocationCrate : MonoBehaviour
+    {
+        public SpawnLocationCrate()
+        {
+
+        }
+    }
+}
