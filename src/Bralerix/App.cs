@@ -17,4 +17,28 @@ namespace Bralerix
         Pause,
         Unpause
     }
+
+
+    public class App : MonoBehaviour
+    {
+        // SINGLETON
+        public static App Instance;
+
+        // PUBLIC
+        public void Pause()
+        {
+            Time.timeScale = 0;
+        }
+
+        public void Unpause()
+        {
+            Time.timeScale = 1;
+        }
+
+        // MONOBEHAVIOUR
+        protected void Awake()
+        {
+            Instance = this;
+        }
+    }
 }

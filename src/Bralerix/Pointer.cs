@@ -1,0 +1,6 @@
+namespace Bralerix
+{
+    public class Pointer
+    {
+    }
+}
