@@ -32,7 +32,6 @@ namespace Prototype
         {
             // Two seconds pass after activation before the first spawn.
             _initialSpawnDelayTimer = new Bralerix.Timer(2f);
-            _spawnDelayTimer.FinishNow();
 
             _spawnRadius = spawnRadius;
 
@@ -56,6 +55,7 @@ namespace Prototype
                     break;
             }
             _spawnDelayTimer = new Bralerix.Timer(_maxSpawnDelay);
+            _spawnDelayTimer.FinishNow();
 
             // Activation enables Update. Clear disables it again.
             gameObject.SetActive(true);

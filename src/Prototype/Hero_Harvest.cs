@@ -90,7 +90,8 @@ namespace Prototype
         {
             foreach(Collider c in _colliders)
             {
-                c.enabled = true;
+                // Attack colliders stay off until an attack switches them on.
+                c.enabled = !c.GetComponent<HeroCollider>();
             }
         }
     }

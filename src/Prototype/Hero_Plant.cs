@@ -31,7 +31,7 @@ namespace Prototype
 		{
 			base.OnInitializeEnd();
 			// Cached once and includes every child collider; they are switched off while planting
-			// and back on in OnExitBegin.
+			// and back on in OnExitBegin, except the attack colliders, which only attacks switch on.
 			_colliders = _hero.transform.GetComponentsInChildren<Collider>();
 		}
 
@@ -75,7 +75,7 @@ namespace Prototype
 			// Colliders come back on whatever trigger ends the state, including Hurt.
 			foreach (Collider col in _colliders)
 			{
-				col.enabled = true;
+				col.enabled = !col.GetComponent<HeroCollider>();
 			}
 		}
 	}

@@ -1,0 +1,39 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is shared, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // Plays the game as the host does: its scenes, frames run through the stand-in's loop, input as
+    // a player gives it.
+    public static class Game
+    {
+        public static void Load(string scene)
+        {
+            EngineLoop.Reset();
+            Scenes.Register();
+            SceneManager.LoadScene(scene);
+        }
+
+        // Runs frames holding the keys (down on the first), then lets go of them.
+        public static void Run(int frames, params KeyCode[] keys)
+        {
+            Input.SetKeys(keys);
+            for (int i = 0; i < frames; i++) EngineLoop.Frame();
+            Input.SetKeys();
+        }
+
+        public static void Seconds(float seconds, params KeyCode[] keys) => Run((int)(seconds * 60), keys);
+
+        public static void Click(string name) => Assert.True(Screen.Click(name), "no button " + name);
+
+        public static string Shown => Screen.Render();
+
+        public static T[] All<T>() => SceneManager.GetActiveScene().GetRootGameObjects()
+            .SelectMany(root => root.GetComponentsInChildren<T>()).ToArray();
+    }
+}
