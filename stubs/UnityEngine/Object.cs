@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: objects, game objects and their components.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -212,7 +211,7 @@ namespace UnityEngine
         Self
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal readonly List<Transform> _children = new List<Transform>();
         private Transform _parent;
@@ -240,12 +239,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
         public Transform parent
         {

@@ -45,13 +45,12 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
-            velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Time.deltaTime);
+            velocity += force * (mode == ForceMode.Impulse ? 1 : Time.deltaTime);
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) =>
-            angularVelocity += torque / mass * (mode == ForceMode.Impulse ? 1 : Time.deltaTime);
+            angularVelocity += torque * (mode == ForceMode.Impulse ? 1 : Time.deltaTime);
     }
 
     public class Collision
@@ -75,15 +74,8 @@ namespace UnityEngine
 
         private const float FRICTION = 10f;
 
-        private static readonly HashSet<(int, int)> s_ignored = new HashSet<(int, int)>();
         private static HashSet<(Collider, Collider)> s_triggers = new HashSet<(Collider, Collider)>();
         private static HashSet<(Collider, Collider)> s_contacts = new HashSet<(Collider, Collider)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) s_ignored.Add((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
-            else s_ignored.Remove((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
-        }
 
         internal static void Clear()
         {
@@ -111,7 +103,6 @@ namespace UnityEngine
                     BoxCollider a = colliders[i], b = colliders[j];
                     Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
                     if (a.gameObject == b.gameObject || (bodyA != null && bodyA == bodyB)) continue;
-                    if (s_ignored.Contains((Mathf.Min(a.gameObject.layer, b.gameObject.layer), Mathf.Max(a.gameObject.layer, b.gameObject.layer)))) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
                         if (Overlap(a, b, out _)) triggers.Add((a, b));

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> _calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => _calls.Add(call);
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
         public void RemoveAllListeners() => _calls.Clear();
 
         public void Invoke()
@@ -42,7 +41,6 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
     }
 }
 
@@ -50,12 +48,11 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        // Stand-in: the host clicks a button through here; only an active, enabled, interactable
-        // one takes the click.
+        // Stand-in: the host clicks a button through here; only an active, enabled one takes the click.
         public static bool Click(GameObject target)
         {
             Button button = target.GetComponent<Button>();
-            if (button == null || !button.isActiveAndEnabled || !button.interactable) return false;
+            if (button == null || !button.isActiveAndEnabled) return false;
             button.onClick.Invoke();
             return true;
         }
