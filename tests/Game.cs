@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,6 +34,16 @@ namespace Tests
         public static void Click(string name) => Assert.True(Screen.Click(name), "no button " + name);
 
         public static string Shown => Screen.Render();
+
+        // What the play printed: sounds and log lines.
+        public static string Heard(Action play)
+        {
+            TextWriter console = Console.Out;
+            var heard = new StringWriter();
+            Console.SetOut(heard);
+            try { play(); } finally { Console.SetOut(console); }
+            return heard.ToString();
+        }
 
         public static T[] All<T>() => SceneManager.GetActiveScene().GetRootGameObjects()
             .SelectMany(root => root.GetComponentsInChildren<T>()).ToArray();

@@ -145,6 +145,10 @@ namespace Tests
             Assert.Equal(-0.5f, flower.transform.position.z, 3);
             Assert.Equal(0, hero.Seeds);
             Assert.Equal(1, Flowers);
+            // Planting leaves the attack colliders off: standing at the dummy doesn't hit it.
+            hero.transform.position = new Vector3(-3, 0, 1.5f);
+            Game.Run(5);
+            Assert.True(Game.All<PracticeDummy>().Single()._normal.activeSelf);
         }
 
         [Fact]

@@ -35,15 +35,6 @@ namespace Tests
             foreach (Crate crate in Game.All<Crate>()) Object.Destroy(crate.gameObject);
         }
 
-        private static string Sounds(Action play)
-        {
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try { play(); } finally { Console.SetOut(console); }
-            return log.ToString();
-        }
-
         [Fact]
         public void Intro_PausesUnderWhiteUntilAttack()
         {
@@ -100,7 +91,7 @@ namespace Tests
             Hero.Instance.CanBeHurt = false;
             EnemyShooter near = Spawn(0f, -4f);
             GameObject projectile = null;
-            string sounds = Sounds(() =>
+            string sounds = Game.Heard(() =>
             {
                 for (int i = 0; i < 600 && projectile == null; i++)
                 {
@@ -114,7 +105,7 @@ namespace Tests
             Assert.True(Vector3.Dot(projectile.transform.forward, aim.normalized) > 0.9999f);
             Vector3 spot = near.transform.position;
             Assert.True(Flat(spot, new Vector3(0f, 0f, -4f)) <= 5f);
-            Assert.DoesNotContain("sfx_enemy_shoot", Sounds(() => Game.Run(25)));
+            Assert.DoesNotContain("sfx_enemy_shoot", Game.Heard(() => Game.Run(25)));
             Assert.Equal(spot, near.transform.position);
 
             EnemyShooter far = Spawn(0f, 11f);

@@ -9,15 +9,6 @@ namespace Tests
 {
     public class TitleTutorialTests
     {
-        static string Heard(Action play)
-        {
-            var was = Console.Out;
-            var heard = new StringWriter();
-            Console.SetOut(heard);
-            try { play(); } finally { Console.SetOut(was); }
-            return heard.ToString();
-        }
-
         static void Sees(string text) => Assert.Contains(text, Game.Shown);
 
         static void Press(params string[] buttons)
@@ -38,11 +29,11 @@ namespace Tests
         public void TitleIntroKicksThenReachDownAsksForTutorial()
         {
             Game.Load("Title");
-            Assert.DoesNotContain("sfx_hero_attack", Heard(() => Game.Run(115)));
+            Assert.DoesNotContain("sfx_hero_attack", Game.Heard(() => Game.Run(115)));
             Assert.DoesNotContain("Glass Flowers", Game.Shown);
-            Assert.Contains("sfx_hero_attack", Heard(() => Game.Run(10)));
+            Assert.Contains("sfx_hero_attack", Game.Heard(() => Game.Run(10)));
             Sees("anim Title_Screen");
-            string kick = Heard(() => Game.Run(14));
+            string kick = Game.Heard(() => Game.Run(14));
             Assert.Contains("Gardening Angel Drums", kick);
             Sees("text Title: Glass Flowers");
             Assert.NotEqual(new Vector3(0, 1.5f, -6), Camera.main.transform.position);
