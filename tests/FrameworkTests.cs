@@ -7,21 +7,12 @@ namespace Tests
 {
     public class FrameworkTests
     {
-        // The tutorial with its first dialogs closed: the hero hovers at the origin facing -z.
-        static void Play()
-        {
-            Game.Load("Tutorial");
-            Game.Run(1);
-            foreach (string button in new[] { "Yes?", "K", "Yup" }) { Game.Click(button); Game.Run(1); }
-            Game.Run(8);
-        }
-
         static string Anim => Hero.Instance.Animation._animator.LastTrigger;
 
         [Fact]
         public void MachineFollowsOnlyListedTransitions()
         {
-            Play();
+            Game.Tutorial();
             var fsm = Hero.Instance.GetComponent<FMachine>();
             fsm.RaiseEvent(HeroTrigger.Relax);
             Assert.Equal("Hover", Anim);
@@ -103,7 +94,7 @@ namespace Tests
         [Fact]
         public void TargetIsTheNearestLiveOneInReach()
         {
-            Play();
+            Game.Tutorial();
             var near = Object.Instantiate(Scenes.CratePrefab, new Vector3(0, 0.5f, 1.5f), Quaternion.identity).GetComponent<Crate>();
             Object.Instantiate(Scenes.CratePrefab, new Vector3(1.8f, 0.5f, 1.8f), Quaternion.identity);
             Game.Run(1);

@@ -33,6 +33,21 @@ namespace Tests
 
         public static void Click(string name) => Assert.True(Screen.Click(name), "no button " + name);
 
+        // Clicks each button and runs a frame after it.
+        public static void Press(params string[] buttons)
+        {
+            foreach (string button in buttons) { Click(button); Run(1); }
+        }
+
+        // The tutorial with its first three dialogs closed: the hero hovers at the origin facing -z.
+        public static void Tutorial()
+        {
+            Load("Tutorial");
+            Run(1);
+            Press("Yes?", "K", "Yup");
+            Run(8);
+        }
+
         public static string Shown => Screen.Render();
 
         // What the play printed: sounds and log lines.

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Bralerix;
 using Prototype;
 using UnityEngine;
@@ -10,20 +8,6 @@ namespace Tests
     public class TitleTutorialTests
     {
         static void Sees(string text) => Assert.Contains(text, Game.Shown);
-
-        static void Press(params string[] buttons)
-        {
-            foreach (string button in buttons) { Game.Click(button); Game.Run(1); }
-        }
-
-        // Opens the tutorial and closes its first three dialogs.
-        static void Tutorial()
-        {
-            Game.Load("Tutorial");
-            Game.Run(1);
-            Press("Yes?", "K", "Yup");
-            Game.Run(8);
-        }
 
         [Fact]
         public void TitleIntroKicksThenReachDownAsksForTutorial()
@@ -54,9 +38,9 @@ namespace Tests
         {
             Game.Load("Title");
             Game.Seconds(4.5f);
-            Press("Begin");
+            Game.Press("Begin");
             Game.Run(60);
-            Press(answer);
+            Game.Press(answer);
             Sees("scene " + scene);
         }
 
@@ -66,33 +50,33 @@ namespace Tests
             Game.Load("Tutorial");
             Game.Run(1);
             Sees("dialog \"Gardening Angel\"");
-            Press("Yes?");
+            Game.Press("Yes?");
             Sees("dialog \"Kung Fu?\"");
-            Press("K");
+            Game.Press("K");
             Sees("dialog \"Gather Seeds\"");
-            Press("Yup");
+            Game.Press("Yup");
             Game.Run(40);
             Game.Run(45, KeyCode.UpArrow);
             Game.Run(30);
             Sees("dialog \"Plant Flowers\"");
             Assert.Equal(1, Hero.Instance.Seeds);
-            Press("Hmm");
+            Game.Press("Hmm");
             Game.Run(20, KeyCode.X);
             Sees("dialog \"Harvest Flowers\"");
             Assert.Equal(1, FlowerManager.Instance.FlowerCount);
-            Press("Sure");
+            Game.Press("Sure");
             Game.Seconds(5.5f);
             Game.Run(30, KeyCode.X);
             Assert.True(Session.Instance.Score > 0);
             Sees("dialog \"Open Crates\"");
-            Press("Yeehaw!");
+            Game.Press("Yeehaw!");
             Hero.Instance.transform.position = new Vector3(1.5f, 0, 0);
             Game.Run(8);
             for (int i = 0; i < 3; i++) Game.Run(40, KeyCode.Z);
             Assert.Equal(6, Game.All<PickupSeeds>().Length);
             Game.Seconds(3.2f);
             Sees("dialog \"You're Ready\"");
-            Press("Aliens?");
+            Game.Press("Aliens?");
             Game.Run(70);
             Sees("fader (0.00, 0.00, 0.00, 1.00)");
             Sees("scene Tutorial");
@@ -103,20 +87,20 @@ namespace Tests
         [Fact]
         public void TutorialBrokenFlowerGivesNoScoreAndANewPacket()
         {
-            Tutorial();
+            Game.Tutorial();
             Game.Run(50);
             Hero.Instance.transform.position = Game.All<PickupSeeds>()[0].transform.position - Vector3.up * 0.15f;
             Game.Run(30);
-            Press("Hmm");
+            Game.Press("Hmm");
             Game.Run(20, KeyCode.X);
-            Press("Sure");
+            Game.Press("Sure");
             Game.Seconds(5.2f);
             Game.Run(10, KeyCode.LeftShift, KeyCode.DownArrow);
             Assert.Equal(0, FlowerManager.Instance.FlowerCount);
             Game.Seconds(1.2f);
             Assert.Equal(0, Session.Instance.Score);
             Sees("dialog \"Careful!\"");
-            Press("OK");
+            Game.Press("OK");
             Assert.Single(Game.All<PickupSeeds>());
             Game.Run(35, KeyCode.DownArrow);
             Game.Run(30);
@@ -129,7 +113,7 @@ namespace Tests
         {
             Game.Load("Tutorial");
             Game.Run(1);
-            Press("Skip");
+            Game.Press("Skip");
             Assert.DoesNotContain("dialog", Game.Shown);
             Assert.DoesNotContain("button Skip", Game.Shown);
             Game.Run(60);
@@ -142,7 +126,7 @@ namespace Tests
         [Fact]
         public void PracticeDummyCracksThenBreaks()
         {
-            Tutorial();
+            Game.Tutorial();
             var dummy = Game.All<PracticeDummy>()[0];
             Hero.Instance.transform.position = new Vector3(-1.5f, 0, 0);
             Game.Run(40, KeyCode.Z);
@@ -166,9 +150,9 @@ namespace Tests
             CanvasFader.Instance.FadeOutToColor(Color.black, 0.25f);
             Game.Run(15);
             Sees("fader (0.00, 0.00, 0.00, 1.00)");
-            Press("Yes?");
+            Game.Press("Yes?");
             Sees("dialog \"Kung Fu?\"");
-            Press("K", "Yup");
+            Game.Press("K", "Yup");
             Game.Run(20, KeyCode.UpArrow);
             Assert.True(Hero.Instance.transform.position.z > 1);
         }
