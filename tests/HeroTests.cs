@@ -114,6 +114,13 @@ namespace Tests
             Assert.True(crate);
             Game.Seconds(0.3f);
             Assert.False(crate);
+
+            // A killing hit from full health breaks the whole model too.
+            var whole = Object.Instantiate(Scenes.CratePrefab, new Vector3(-3, 0.5f, 0), Quaternion.identity).GetComponent<Crate>();
+            Game.Run(1);
+            whole.TakeDamage(3, Vector3.forward);
+            Assert.False(whole._normal.activeSelf);
+            Assert.Equal(4, whole._cracked.GetComponentsInChildren<Rigidbody>().Length);
         }
 
         [Fact]

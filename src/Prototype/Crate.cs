@@ -121,6 +121,8 @@ namespace Prototype
             }
             else if (_health <= 0)
             {
+                _normal.SetActive(false);
+                _cracked.SetActive(true);
                 SimpleSounds.Play("sfx_crate_hit", 1f);
                 SimpleSounds.Play("sfx_crate_destroy", 1f);
                 Die(forceDirection);
@@ -200,6 +202,11 @@ namespace Prototype
                     _cracked.transform.localPosition = errors;
                 }
             }
+        }
+
+        protected void OnDestroy()
+        {
+            Destroy(_debrisMaterialInstance);
         }
 
         // PRIVATE

@@ -52,6 +52,7 @@ namespace Prototype
                 default:
                     // Later levels cap at levelId * 2, so level 4 allows 8.
                     _maxEnemies = levelId * 2;
+                    _maxSpawnDelay = 4f;
                     break;
             }
             _spawnDelayTimer = new Bralerix.Timer(_maxSpawnDelay);

@@ -58,7 +58,7 @@ namespace Prototype
         protected override void OnProcessEnd(float deltaTime)
         {
             // Advance time
-            _timer.Update(Time.deltaTime);
+            _timer.Update(deltaTime);
 
             // Sink and spin
             _motion.transform.Rotate(Vector3.up * ROTATION_SPEED * deltaTime);

@@ -7,8 +7,7 @@ namespace Prototype
 	public class Hero_Sprint : HeroFiniteState
 	{
 		/// <summary>
-		/// This timer is never reset, so the 0.1 s delay before the main state logic applies only
-		/// to the first time this instance sprints.
+		/// Reset on every entry, so each sprint waits 0.1 s before the main state logic.
 		/// </summary>
 		private Timer _waitTimer = new Timer(0.1f);
 
@@ -34,6 +33,7 @@ namespace Prototype
 		protected override void OnEnterEnd()
 		{
 			_hero.Animation.DashForward();
+			_waitTimer.Reset();
 		}
 
 		protected override void OnProcessEnd(float deltaTime)
