@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Prototype;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -46,6 +47,15 @@ namespace Tests
             Run(1);
             Press("Yes?", "K", "Yup");
             Run(8);
+        }
+
+        // Main with level one started by Attack, half a second in.
+        public static Hero Level()
+        {
+            Load("Main");
+            Run(1);
+            Run(30, KeyCode.Z);
+            return Hero.Instance;
         }
 
         public static string Shown => Screen.Render();

@@ -21,16 +21,6 @@ namespace Tests
             return Hero.Instance;
         }
 
-        // Main with level one started by Attack.
-        static Hero Level()
-        {
-            Game.Load("Main");
-            Game.Run(1);
-            Game.Run(1, Z);
-            Game.Run(10);
-            return Hero.Instance;
-        }
-
         static int Flowers => FlowerManager.Instance.FlowerCount;
         static Vector3 Pos => Hero.Instance.transform.position;
 
@@ -42,7 +32,7 @@ namespace Tests
         [Fact]
         public void MovementWalksSprintsTurnsStaysInLevelAndCameraFollows()
         {
-            var hero = Level().transform;
+            var hero = Game.Level().transform;
             Game.Run(30, Right, Shift); // walk 2.5/s
             Assert.InRange(Pos.x, 1.2f, 1.3f);
             Assert.True(hero.forward.x > 0.99f);
@@ -260,7 +250,7 @@ namespace Tests
         [Fact]
         public void EditorKeysHurtHealAddSeedsScoreShatterAndStripArmour()
         {
-            var hero = Level();
+            var hero = Game.Level();
             var mesh = Object.Instantiate(Scenes.ShooterPrefab, new Vector3(0, 0, 8), Quaternion.identity).GetComponent<EnemyMesh>();
             Game.Run(1, KeyCode.Alpha8);
             Game.Run(1, KeyCode.Alpha0);

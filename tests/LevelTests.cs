@@ -10,13 +10,6 @@ namespace Tests
 {
     public class LevelTests
     {
-        private static void Play()
-        {
-            Game.Load("Main");
-            Game.Run(1);
-            Game.Run(30, KeyCode.Z);
-        }
-
         private static EnemyShooter Spawn(float x, float z) =>
             Object.Instantiate(Scenes.ShooterPrefab, new Vector3(x, 0f, z), Quaternion.identity).GetComponent<EnemyShooter>();
 
@@ -86,7 +79,7 @@ namespace Tests
         [Fact]
         public void Shooter_WandersAimsFiresCoolsDownClosesIn_InPaletteColours()
         {
-            Play();
+            Game.Level();
             Hero.Instance.CanBeHurt = false;
             EnemyShooter near = Spawn(0f, -4f);
             GameObject projectile = null;
@@ -127,7 +120,7 @@ namespace Tests
         [Fact]
         public void Enemy_CrackedNakedDeadOnThirdHit()
         {
-            Play();
+            Game.Level();
             EnemyShooter shooter = Spawn(0f, -1.5f);
             var mesh = shooter.GetComponent<EnemyMesh>();
             Game.Run(1);
@@ -150,7 +143,7 @@ namespace Tests
         [Fact]
         public void Projectile_HurtsKnocksBackAndBrieflyShields()
         {
-            Play();
+            Game.Level();
             Hero hero = Hero.Instance;
             GameObject projectile = Shoot(-3f);
             for (int i = 0; i < 60 && hero.Health == 3; i++) Game.Run(1);
@@ -169,7 +162,7 @@ namespace Tests
         [Fact]
         public void Death_SinksDropsSeedsFadesAndRespawnsWithALife()
         {
-            Play();
+            Game.Level();
             Hero hero = Hero.Instance;
             hero.AdjustSeeds(10);
             Quaternion facing = hero.transform.rotation;
@@ -196,7 +189,7 @@ namespace Tests
         [Fact]
         public void GameOver_WithNoLivesShowsScore_OkLoadsTitle()
         {
-            Play();
+            Game.Level();
             Session.Instance.AdjustScore(1500);
             for (int life = 0; life < 3; life++)
             {
@@ -213,7 +206,7 @@ namespace Tests
         [Fact]
         public void LevelComplete_AfterASecondWithNothingLeft_ThenNextLevelsThenGameOver()
         {
-            Play();
+            Game.Level();
             Session.Instance.AdjustScore(1000);
             Hero.Instance.AdjustSeeds(1);
             ClearCrates();
@@ -243,7 +236,7 @@ namespace Tests
         [Fact]
         public void MotionEffects_WingsFlapRainbowTextAndProjectileColoursCycle()
         {
-            Play();
+            Game.Level();
             Session.Instance.AdjustScore(2000);
             GameObject projectile = Shoot(3f);
             Game.Run(1);
@@ -262,7 +255,7 @@ namespace Tests
         [Fact]
         public void Rules_HitWhileHurtDoesNothing_KillPostponesNextSpawn()
         {
-            Play();
+            Game.Level();
             Shoot(-3f);
             Shoot(-4f);
             Game.Run(30);
