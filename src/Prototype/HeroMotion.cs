@@ -21,12 +21,12 @@ namespace Prototype
 
 		public void Move(Vector3 direction)
 		{
-			transform.position += direction * 2.5f * Time.deltaTime;
+			transform.position += direction * Hero.MOVE_SPEED * Time.deltaTime;
 		}
 
 		public void Sprint(Vector3 direction)
 		{
-			transform.position += direction * 7f * Time.deltaTime;
+			transform.position += direction * Hero.SPRINT_SPEED * Time.deltaTime;
 		}
 
 		public void SetDirection(Vector3 direction, bool instantly = false)

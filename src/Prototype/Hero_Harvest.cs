@@ -36,7 +36,7 @@ namespace Prototype
             _hasStartedAction = false;
             _timer = new Timer(TRANSITION_DURATION);
 
-            Vector3 toTarget = _motion.transform.position + _motion.transform.forward * 0.5f;
+            Vector3 toTarget = _motion.transform.position + _motion.transform.forward * ACTION_DISTANCE;
             if(_hero.TargetFlower != null)
             {
                 toTarget = _hero.TargetFlower.transform.position;
@@ -44,7 +44,7 @@ namespace Prototype
             Vector3 dir = (toTarget - _motion.transform.position).normalized;
             _motion.SetDirection(dir, true);
             _beginPosition = _motion.transform.position;
-            _endPosition = toTarget - dir * 0.5f;
+            _endPosition = toTarget - dir * ACTION_DISTANCE;
 
             _hero.Animation.ReachDown();
 

@@ -37,7 +37,7 @@ namespace Prototype
             // Sprint input override moving
             if(!PInput.GetInput(PAction.StopSprint))
             {
-                if(move.magnitude > 0.7f)
+                if(move.magnitude > HeroMotion.INPUT_SPRINT_MAGNITUDE)
                 {
                     _fsm.RaiseEvent(HeroTrigger.Sprint);
                     return;

@@ -12,8 +12,8 @@ namespace Prototype
 		public HeroCollider _heroCollider;
 		private float _attackColliderDistance = 1f;
 
-		private Timer _relaxTimer = new Timer(0.5f);
-		private Timer _attackDuration = new Timer(0.3f);
+		private Timer _relaxTimer = new Timer(Hero.ATTACK_RELAX_TIME);
+		private Timer _attackDuration = new Timer(Hero.ATTACK_DURATION);
 		private Timer _moveDuration = new Timer(ATTACK_MOVE_DURATION);
 
 		private bool _attackTriggered;

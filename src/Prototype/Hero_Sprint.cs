@@ -42,7 +42,7 @@ namespace Prototype
 
 			Vector3 moveDirection = PInput.GetWorldMove();
 			// Stick input below 0.7 or a held stop-sprint input drops back to Hover.
-			if (PInput.GetInput(PAction.StopSprint) || moveDirection.magnitude < 0.7f)
+			if (PInput.GetInput(PAction.StopSprint) || moveDirection.magnitude < HeroMotion.INPUT_SPRINT_MAGNITUDE)
 			{
 				_fsm.RaiseEvent(HeroTrigger.Relax);
 				return;

@@ -30,7 +30,7 @@ namespace Prototype
 			for (int i = 0; i < _empty.Length; i++)
 			{
 				// Three empty slots show from the start; any further empty slots stay hidden.
-				_empty[i].SetActive(i < 3);
+				_empty[i].SetActive(i < Hero.MAX_HEALTH);
 			}
 
 			for (int i = 0; i < _full.Length; i++)
