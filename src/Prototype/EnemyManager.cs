@@ -151,7 +151,7 @@ namespace Prototype
                 {
                     // The delay shrinks as the enemy count nears the cap. With a cap of 4, one
                     // alive and a max delay of 4, normal is 0.75 and the delay is 3s.
-                    float normal = 1f - ((float)EnemyCount / _maxEnemies);
+                    float normal = 1f - (EnemyCount / _maxEnemies);
                     _spawnDelayTimer = new Bralerix.Timer(normal * _maxSpawnDelay);
 
                     Vector3 position = UnityEngine.Random.insideUnitSphere * _spawnRadius;

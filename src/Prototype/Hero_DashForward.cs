@@ -6,7 +6,7 @@ namespace Prototype
     public class Hero_DashForward : HeroFiniteState
     {
         private const float MOVE_DURATION = 0.3f;
-        private float MOVE_DISTANCE = 1.0f;
+        private const float MOVE_DISTANCE = 1.0f;
 
         public override Enum Name => HeroState.DashForward;
 

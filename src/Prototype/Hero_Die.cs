@@ -44,7 +44,7 @@ namespace Prototype
             _seedSpawnCount = Mathf.Min(_hero.Seeds, MAX_SEED_RELEASE);
             if(_seedSpawnCount > 0)
             {
-                float spawnDuration = 2f / (float)_seedSpawnCount; 
+                float spawnDuration = 2f / _seedSpawnCount; 
                 _seedSpawnTimer = new Bralerix.Timer(spawnDuration);
                 _deathPosition = _motion.transform.position + Vector3.up * 0.5f;
                 _seedSpawnTimer.FinishNow();
