@@ -33,12 +33,8 @@ namespace Prototype
 
         protected override void OnEnterEnd()
         {
-            // Get a target an distance to them
-            AwarenessTrigger at = _hero.AwarenessTrigger;
-            IHeroTarget target = null;
-            Vector3 moveDir = _hero.transform.forward;
-            float distance = 0;
-            (target, moveDir, distance) = at.GetTarget(_moveDistance + _attackColliderDistance);
+            // Get a target and distance to them
+            (IHeroTarget target, Vector3 moveDir, float distance) = _hero.AwarenessTrigger.GetTarget(_moveDistance + _attackColliderDistance);
 
             // No target to attack
             if (target == null)

@@ -36,15 +36,15 @@ namespace Prototype
             _hasStartedAction = false;
             _timer = new Timer(TRANSITION_DURATION);
 
-            Vector3 toTarget = _motion.transform.position + _motion.transform.forward * ACTION_DISTANCE;
+            Vector3 targetPosition = _motion.transform.position + _motion.transform.forward * ACTION_DISTANCE;
             if(_hero.TargetFlower != null)
             {
-                toTarget = _hero.TargetFlower.transform.position;
+                targetPosition = _hero.TargetFlower.transform.position;
             }
-            Vector3 dir = (toTarget - _motion.transform.position).normalized;
+            Vector3 dir = (targetPosition - _motion.transform.position).normalized;
             _motion.SetDirection(dir, true);
             _beginPosition = _motion.transform.position;
-            _endPosition = toTarget - dir * ACTION_DISTANCE;
+            _endPosition = targetPosition - dir * ACTION_DISTANCE;
 
             _hero.Animation.ReachDown();
 

@@ -31,11 +31,7 @@ namespace Prototype
 
 		protected override void OnEnterEnd()
 		{
-			IHeroTarget target = null;
-			Vector3 direction = _hero.transform.forward;
-			float magnitude = 0;
-
-			(target, direction, magnitude) = _hero.AwarenessTrigger.GetTarget(_moveDistance + _attackColliderDistance);
+			(IHeroTarget target, Vector3 direction, float magnitude) = _hero.AwarenessTrigger.GetTarget(_moveDistance + _attackColliderDistance);
 
 			if (target == null)
 			{
