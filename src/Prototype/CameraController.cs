@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Prototype
 {
-    // A simple third-person cameral controller designed for static fixed-angle viewing of the 
+    // A simple third-person camera controller designed for static fixed-angle viewing of the 
     // Hero, with the ability to zoom in/out.
     public class CameraController : MonoBehaviour
     {

@@ -4,9 +4,5 @@ namespace Prototype
 {
     public class SpawnLocationCrate : MonoBehaviour
     {
-        public SpawnLocationCrate()
-        {
-
-        }
     }
 }
